@@ -18,6 +18,7 @@ namespace KGnDsplaBD.ServiceReference {
         object AS_DataRequest(string ProviderName, object[] Data);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKGnDsplaWCF/AS_GetProviderNames", ReplyAction="http://kactus/IKGnDsplaWCF/AS_GetProviderNamesResponse")]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         object AS_GetProviderNames();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKGnDsplaWCF/AS_GetParams", ReplyAction="http://kactus/IKGnDsplaWCF/AS_GetParamsResponse")]
