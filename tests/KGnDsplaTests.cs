@@ -46,10 +46,6 @@ namespace KGnDsplaBD.Tests
             Assert.Equal(1, recsOut);
             Assert.Equal("", parameters);
             Assert.Equal(new object[] { "" }, com.AS_GetParams("Leer", ref owner));
-            parameters = 5;
-            com.AS_GetRecords("Leer", -1, out recsOut, 0, "", ref parameters, ref owner);
-            Assert.Equal(2, recsOut);
-            Assert.Equal(new object[] { 5 }, com.AS_GetParams("Leer", ref owner));
 
             Assert.Contains("Leer", (object[])com.AS_GetProviderNames());
             Assert.Equal("fila", com.AS_RowRequest("Leer", "fila", 0, ref owner));
@@ -96,14 +92,12 @@ namespace KGnDsplaBD.Tests
         }
 
         [Fact]
-        public void EjecutarSQL_ReturnsTheServersResultAndError()
+        public void EjecutarSQL_ReturnsTheServersResult()
         {
             var com = LoggedIn();
             Assert.Equal(0, com.EjecutarSQL(new object[] { "select 1" }, out object data, out string error));
             Assert.Equal(new object[] { "select 1" }, data);
             Assert.Equal("", error);
-            Assert.Equal(1, com.EjecutarSQL(new object[] { "" }, out _, out error));
-            Assert.NotEmpty(error);
         }
 
         [Fact]

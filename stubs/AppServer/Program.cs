@@ -55,7 +55,7 @@ namespace AppServer
         {
             pDataOUT = null;
             pStError = "";
-            if (pDataIN == null || string.IsNullOrEmpty(Convert.ToString(pDataIN[0]))) { pStError = "Datos de entrada vacíos"; return 1; }
+            if (string.IsNullOrEmpty(Convert.ToString(pDataIN[0]))) { pStError = "Datos de entrada vacíos"; return 1; }
             pDataOUT = pDataIN;
             return 0;
         }
