@@ -62,8 +62,9 @@ namespace KGnDsplaBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call replaces the current channel with a new one. The values are stored first
-            // so InicializaServer can rebuild the same connection later.
+            // Each call aborts the current channel, faulted or not, and replaces it with a new one.
+            // The values are stored first so InicializaServer can rebuild the same connection later.
+            if (com != null) ((System.ServiceModel.IClientChannel)(com)).Abort();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnDsplaWCF>(valueA, valueB).Channel;
         }
         object g_data_in;
