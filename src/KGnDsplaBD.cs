@@ -12,7 +12,7 @@ namespace KGnDsplaBD
     public interface IKGnDspla
     { 
         //cada metodo que programo, hacerlo aca publico para que me salga en el autocompletado
-         void Set_Appserver(string valueA, string valueB);
+         void Set_Appserver(string server, string port);
          int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
          int Generic(object pDataIN, out object pDataOUT);
          System.DateTime BuscarFechaServidor();
@@ -49,7 +49,7 @@ namespace KGnDsplaBD
         /// </summary>
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_port);
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
         }
@@ -58,20 +58,20 @@ namespace KGnDsplaBD
         /// every reconnect has to repeat the login.
         /// </summary>
         ServiceReference.IKGnDsplaWCF com;
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string server, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_server = server;
+            g_port = port;
             // Each call aborts the current channel, faulted or not, and replaces it with a new one.
             // The values are stored first so InicializaServer can rebuild the same connection later.
             if (com != null) ((System.ServiceModel.IClientChannel)(com)).Abort();
-            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnDsplaWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnDsplaWCF>(server, port).Channel;
         }
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_server;
+        string g_port;
         
         #region IAppServer Members
         void OnChannelFaulted(object sender, EventArgs e)
