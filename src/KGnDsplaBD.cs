@@ -343,8 +343,7 @@ namespace KGnDsplaBD
         {
             try
             {
-                object[] pArrRetor = (object[])pDataIN;
-                return com.GenerarRMT(pArrRetor);
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException fex) { throw new System.Runtime.InteropServices.COMException(fex.Message); }
             catch (System.ServiceModel.CommunicationException fex) { throw new System.Runtime.InteropServices.COMException(fex.GetType().FullName + "  " + Message); }
@@ -357,8 +356,7 @@ namespace KGnDsplaBD
         {
             try
             {
-                object[] pArrRetor = (object[])pDataIN;
-                com.AsignaEmpresa(pArrRetor);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException fex) { throw new System.Runtime.InteropServices.COMException(fex.Message); }
             catch (System.ServiceModel.CommunicationException fex) { throw new System.Runtime.InteropServices.COMException(fex.GetType().FullName + "  " + Message); }
